@@ -1,0 +1,7 @@
+/// <summary>
+/// Set while a monster type is not frozen by a camera, as botcontroller.seen mirrors it.
+/// </summary>
+public static class bbool
+{
+    public static bool corpse, knight, ghost, bear;
+}
