@@ -229,6 +229,7 @@ public class ControlCam : MonoBehaviour
     {
         // Image.fillAmount is clamped to 0–1, so a full bar stays at 1.
         energy.fillAmount += 0.15f;
+        RewardText.SetActive(true);
         StartCoroutine(offtext());
         Time.timeScale = 1;
     }
@@ -632,7 +633,8 @@ public class ControlCam : MonoBehaviour
 
     /// <summary>
     /// Lights the spot of the first active camera and records in _prevLightMonster whether it was
-    /// already on. spot needs an entry for every camera index.
+    /// already on. A spot it switches on is recorded in _monsterLightMode, so MonsterLightOff
+    /// switches it off when that camera is left. spot needs an entry for every camera index.
     /// </summary>
     public void MonsterLightOn()
     {
@@ -649,6 +651,7 @@ public class ControlCam : MonoBehaviour
         {
             spot[k].SetActive(true);
             _prevLightMonster = false;
+            _monsterLightMode = k;
         }
         else
         {

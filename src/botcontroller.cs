@@ -129,13 +129,15 @@ public class botcontroller : MonoBehaviour
                         if (countWp >= countWPNeed)
                         {
                             if (CurZone == 0) CurZone++;
+                            // The int Random.Range(-1, 2) yields -1, 0 or 1, so from the zone
+                            // before the last the ghost reaches at most the last one.
                             if (!Activebot.ghost)
                             {
                                 if (CurZone > 0 && CurZone < WPzone.Length - 1)
-                                    CurZone += UnityEngine.Random.Range(-1, 3);
+                                    CurZone += UnityEngine.Random.Range(-1, 2);
                             }
                             else
-                                if (CurZone > 0 && CurZone < WPzone.Length - 1) CurZone += UnityEngine.Random.Range(-1, 3);
+                                if (CurZone > 0 && CurZone < WPzone.Length - 1) CurZone += UnityEngine.Random.Range(-1, 2);
                             WP = WPzone[CurZone].GetComponentsInChildren<Transform>();
                             countWp = 0;
                         }
@@ -435,7 +437,6 @@ public class botcontroller : MonoBehaviour
                 if (hits[i].collider.name == "Camera")  {
 
                     isActive = false;
-                    _botChecked = true;
                     // Renaming to "Camera" is what the name comparison below reads as "seen this
                     // frame".
                     this.name = hits[i].collider.name;
