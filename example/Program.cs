@@ -106,6 +106,7 @@ public static class Program
                 + " plan " + string.Concat(cc.plan.CamImages.Select(slot => slot.sprite.name[0])),
             "view " + cc.cam[cc.activCam].name,
             cc.WhiteNoise.activeSelf ? "white noise" : "",
+            cc.spot.Any(s => s.activeSelf) ? "lit " + string.Join(" ", Enumerable.Range(0, cc.spot.Length).Where(i => cc.spot[i].activeSelf)) : "",
             $"doors L {Door(cc.doorLeft)} R {Door(cc.doorRight)} V {Door(cc.doorV)}",
             "phone " + Shown(cc.canvasPhone.transform.Find("Active").gameObject, cc.canvasPhone.transform.Find("Inactive").gameObject),
             cc.RewardText.activeSelf ? "reward" : "",
