@@ -35,8 +35,6 @@ namespace UnityEngine
         {
             return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         }
-
-        public override string ToString() { return $"({x:0.0}, {y:0.0}, {z:0.0})"; }
     }
 
     public static class Mathf

@@ -72,7 +72,7 @@ namespace UnityEngine
             Time.frameCount++;
             Time.deltaTime = FrameSeconds * Time.timeScale;
             Time.time += Time.deltaTime;
-            foreach (MonoBehaviour b in Running().Where(b => !b.started))
+            foreach (MonoBehaviour b in Running(false))
             {
                 b.started = true;
                 Send(b, "Start");
@@ -81,13 +81,13 @@ namespace UnityEngine
             while (fixedTime >= FixedStep)
             {
                 fixedTime -= FixedStep;
-                foreach (MonoBehaviour b in Running())
+                foreach (MonoBehaviour b in Running(true))
                 {
                     Send(b, "FixedUpdate");
                 }
                 Physics.Step();
             }
-            foreach (MonoBehaviour b in Running())
+            foreach (MonoBehaviour b in Running(true))
             {
                 Send(b, "Update");
             }
@@ -135,10 +135,11 @@ namespace UnityEngine
             }
         }
 
-        private static IEnumerable<MonoBehaviour> Running()
+        // The active and enabled behaviours that have run Start, or that have not yet.
+        private static IEnumerable<MonoBehaviour> Running(bool started)
         {
             return objects.ToArray().SelectMany(g => g.components).OfType<MonoBehaviour>().ToArray()
-                .Where(b => !b.destroyed && b.enabled && b.gameObject.activeInHierarchy);
+                .Where(b => b.started == started && !b.destroyed && b.enabled && b.gameObject.activeInHierarchy);
         }
 
         internal static void Wake(MonoBehaviour b)
