@@ -97,6 +97,7 @@ public static class Program
         string Door(Animator door) => door.state != null && door.state.StartsWith("close") ? "closed" : "open";
         string Shown(params GameObject[] objects) => string.Join(" ", objects.Where(o => o.activeSelf).Select(o => o.name));
         string figures = cc.ActiveCamera == null ? "" : Shown(cc.ActiveCamera.BearBot, cc.ActiveCamera.ChikenBot, cc.ActiveCamera.FoxyBot, cc.ActiveCamera.HareBot);
+        string lit = string.Join(" ", Enumerable.Range(0, cc.spot.Length).Where(i => cc.spot[i].activeSelf));
         var parts = new[]
         {
             cc.time.text,
@@ -106,7 +107,7 @@ public static class Program
                 + " plan " + string.Concat(cc.plan.CamImages.Select(slot => slot.sprite.name[0])),
             "view " + cc.cam[cc.activCam].name,
             cc.WhiteNoise.activeSelf ? "white noise" : "",
-            cc.spot.Any(s => s.activeSelf) ? "lit " + string.Join(" ", Enumerable.Range(0, cc.spot.Length).Where(i => cc.spot[i].activeSelf)) : "",
+            lit == "" ? "" : "lit " + lit,
             $"doors L {Door(cc.doorLeft)} R {Door(cc.doorRight)} V {Door(cc.doorV)}",
             "phone " + Shown(cc.canvasPhone.transform.Find("Active").gameObject, cc.canvasPhone.transform.Find("Inactive").gameObject),
             cc.RewardText.activeSelf ? "reward" : "",
