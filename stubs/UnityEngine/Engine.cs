@@ -138,7 +138,7 @@ namespace UnityEngine
         // The active and enabled behaviours that have run Start, or that have not yet.
         private static IEnumerable<MonoBehaviour> Running(bool started)
         {
-            return objects.ToArray().SelectMany(g => g.components).OfType<MonoBehaviour>().ToArray()
+            return objects.SelectMany(g => g.components).OfType<MonoBehaviour>().ToArray()
                 .Where(b => b.started == started && !b.destroyed && b.enabled && b.gameObject.activeInHierarchy);
         }
 
