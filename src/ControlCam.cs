@@ -244,8 +244,12 @@ public class ControlCam : MonoBehaviour
             GetComponent<AudioSource>().PlayOneShot(rewardSucceed);
             StartCoroutine(DelayReward(2));
             reward = true;
-            canvasPhone.transform.Find("Active").gameObject.SetActive(false);
-            canvasPhone.transform.Find("Inactive").gameObject.SetActive(true);
+            // Without a phone canvas, Update stops the ring animation instead.
+            if (canvasPhone != null)
+            {
+                canvasPhone.transform.Find("Active").gameObject.SetActive(false);
+                canvasPhone.transform.Find("Inactive").gameObject.SetActive(true);
+            }
         }
         else
         {
@@ -256,7 +260,10 @@ public class ControlCam : MonoBehaviour
     IEnumerator DelayReward(float time)
     {
         yield return new WaitForSeconds(time);
-        canvasPhone.transform.Find("Active").GetComponent<WdAADWm45812859292KdSxSglaO>().ShowRewardedVideo();
+        if (canvasPhone == null)
+            FindObjectOfType<WdAADWm45812859292KdSxSglaO>().ShowRewardedVideo();
+        else
+            canvasPhone.transform.Find("Active").GetComponent<WdAADWm45812859292KdSxSglaO>().ShowRewardedVideo();
     }
 
     IEnumerator offcam()

@@ -243,6 +243,19 @@ public class NightTests
         Engine.Run(3);
         Assert.Contains("sound: rewardUnactive", Night.Sounds.ToString());
         Assert.Equal(0.65f, cc.energy.fillAmount, 4);
+
+        // A scene without the phone canvas rings its animator, and the video is still shown.
+        cc = Night.Start();
+        cc.SceneAnimator = cc.gameObject.AddComponent<Animator>();
+        cc.gameObject.AddComponent<WdAADWm45812859292KdSxSglaO>();
+        cc.canvasPhone = null;
+        Engine.Run(30.5f);
+        Assert.Equal("phoneRing", cc.SceneAnimator.state);
+        cc.energy.fillAmount = 0.5f;
+        cc.ShowReward();
+        Engine.Run(2.1f);
+        Assert.Equal(0.65f, cc.energy.fillAmount, 4);
+        Assert.False(cc.SceneAnimator.enabled);
     }
 
     [Fact]
