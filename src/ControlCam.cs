@@ -86,7 +86,7 @@ public class ControlCam : MonoBehaviour
 
     public int countlight;
 
-    private int k;
+    private int firstActiveCam;
 
     public GameObject tag;
 
@@ -122,7 +122,7 @@ public class ControlCam : MonoBehaviour
 
     public int countdoor;
 
-    private int _monsterLightMode = 20;
+    private int _monsterLightCam = 20;
     private bool _prevLightMonster;
 
     public GameObject PlanGameObject;
@@ -439,14 +439,14 @@ public class ControlCam : MonoBehaviour
             }
             // 1250 ticks make one clock hour (0.0008 = 1/1250), and 0.048 × 1250 = 60 minutes. For
             // example, timer 3000 gives hour 2, remainder 500 and minute 24, shown as "2:24".
-            int a = (int)((timer - ((int)(timer * 0.0008f) * 1250)) * (0.048));
-            if (a >= 10)
+            int minutes = (int)((timer - ((int)(timer * 0.0008f) * 1250)) * (0.048));
+            if (minutes >= 10)
             {
-                time.text = ((int)(timer * 0.0008f)) + ":" + a;
+                time.text = ((int)(timer * 0.0008f)) + ":" + minutes;
             }
             else
             {
-                time.text = ((int)(timer * 0.0008f)) + ":0" + a;
+                time.text = ((int)(timer * 0.0008f)) + ":0" + minutes;
             }
         }
     }
@@ -624,41 +624,41 @@ public class ControlCam : MonoBehaviour
     {
         for (int i = 0; i < cam.Length; i++)
         {
-            k = i;
+            firstActiveCam = i;
             if (cam[i].activeSelf == true)
             {
                 break;
             }
         }
-        if (_monsterLightMode == k && !_prevLightMonster)
+        if (_monsterLightCam == firstActiveCam && !_prevLightMonster)
         {
-            spot[k].SetActive(false);
+            spot[firstActiveCam].SetActive(false);
             _prevLightMonster = false;
-            _monsterLightMode = 20;
+            _monsterLightCam = 20;
         }
     }
 
     /// <summary>
     /// Lights the spot of the first active camera and records in _prevLightMonster whether it was
-    /// already on. A spot it switches on is recorded in _monsterLightMode, so MonsterLightOff
+    /// already on. A spot it switches on is recorded in _monsterLightCam, so MonsterLightOff
     /// switches it off when that camera is left. spot needs an entry for every camera index.
     /// </summary>
     public void MonsterLightOn()
     {
         for (int i = 0; i < cam.Length; i++)
         {
-            k = i;
+            firstActiveCam = i;
             if (cam[i].activeSelf == true)
             {
                 break;
             }
         }
 
-        if (!spot[k].activeSelf)
+        if (!spot[firstActiveCam].activeSelf)
         {
-            spot[k].SetActive(true);
+            spot[firstActiveCam].SetActive(true);
             _prevLightMonster = false;
-            _monsterLightMode = k;
+            _monsterLightCam = firstActiveCam;
         }
         else
         {
@@ -667,25 +667,26 @@ public class ControlCam : MonoBehaviour
     }
 
     /// <summary>
-    /// Toggles the spot of the first active camera. If none is active, k ends at the last index.
+    /// Toggles the spot of the first active camera. If none is active, firstActiveCam ends at the
+    /// last index.
     /// </summary>
     public void Light()
     {
         for (int i = 0; i < cam.Length; i++)
         {
-            k = i;
+            firstActiveCam = i;
             if (cam[i].activeSelf == true)
             {
                 break;
             }
         }
-        if (spot[k].activeSelf)
+        if (spot[firstActiveCam].activeSelf)
         {
-            spot[k].SetActive(false);
+            spot[firstActiveCam].SetActive(false);
         }
         else
         {
-            spot[k].SetActive(true);
+            spot[firstActiveCam].SetActive(true);
         }
     }
 
