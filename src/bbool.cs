@@ -1,5 +1,5 @@
 /// <summary>
-/// Set while a monster type is not frozen by a camera, as botcontroller.seen mirrors it.
+/// Set while a monster type is frozen by a camera, as botcontroller.seen mirrors it.
 /// </summary>
 public static class bbool
 {

@@ -1,4 +1,4 @@
-// One test a job of the night, through the example's scene, then the rules those jobs rest on.
+// Tests of the night through the example's scene: what the player does, then the rules it rests on.
 using System.Linq;
 using UnityEngine;
 using Xunit;
