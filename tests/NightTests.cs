@@ -16,7 +16,7 @@ public class NightTests
         Assert.Equal("3/5", cc.batteryText.text);
         Assert.Equal("0/3", Object.FindObjectOfType<CamCount>().GetComponent<UnityEngine.UI.Text>().text);
         Assert.Contains(2, cc.ActiveCam);
-        Assert.All(Enumerable.Range(0, 6), i => Assert.Equal(cc.ActiveCam[i] == 2, cc.plan.CamImages[i].sprite == cc.plan.DisabledSprite));
+        Assert.All(Enumerable.Range(0, NightScene.SecurityCams), i => Assert.Equal(cc.ActiveCam[i] == 2, cc.plan.CamImages[i].sprite == cc.plan.DisabledSprite));
         Assert.Equal("opendoorN3l", cc.doorLeft.state);
         Assert.Equal(0, cc.countdoor);
         Assert.Equal(6, cc.activCam);
@@ -30,7 +30,7 @@ public class NightTests
         ControlCam cc = Night.Start("gamemode=1");
         GameObject play = Object.FindObjectOfType<CamCount>().playButton;
         int disabled = System.Array.IndexOf(cc.ActiveCam, 2);
-        int[] free = Enumerable.Range(0, 6).Where(i => cc.ActiveCam[i] == 1).ToArray();
+        int[] free = Enumerable.Range(0, NightScene.SecurityCams).Where(i => cc.ActiveCam[i] == 1).ToArray();
 
         cc.plan.ChooseCam(disabled);
         cc.plan.ChooseCam(free[1]);
