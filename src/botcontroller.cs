@@ -229,11 +229,10 @@ public class botcontroller : MonoBehaviour
     /// </summary>
     Transform changer(Transform[] Ch)
     {
-        Transform m = CurrWP;
-        Transform tmp = Ch[UnityEngine.Random.Range(0, Ch.Length)].GetComponent<Transform>();
-        while (m == tmp)
+        Transform tmp = Ch[UnityEngine.Random.Range(0, Ch.Length)];
+        while (CurrWP == tmp)
         {
-            tmp = Ch[UnityEngine.Random.Range(0, Ch.Length)].GetComponent<Transform>();
+            tmp = Ch[UnityEngine.Random.Range(0, Ch.Length)];
         }
         return tmp;
     }
